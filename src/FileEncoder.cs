@@ -17,7 +17,9 @@ namespace Project4Helpers
         );
         return true;
       }
-      catch (Exception)
+      // Only a missing file counts as empty; any other error (a locked file, say) reaches Main.
+      catch (Exception e)
+        when (e is System.IO.FileNotFoundException || e is System.IO.DirectoryNotFoundException)
       {
         return false;
       }

@@ -55,6 +55,13 @@ namespace Project4Helpers
       Assert.DoesNotContain("Encoded file contents:", output);
       Assert.Contains(new string('x', 750), output);
 
+      // srce.txt locked by a writer: the error is shown and dest.txt is kept as it was.
+      using (System.IO.File.Open(
+        srce, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None
+      ))
+        RunMain(dir);
+      Assert.Equal(750, System.IO.File.ReadAllBytes(dest).Length);
+
       // No srce.txt: no throw, and dest.txt is left empty.
       System.IO.File.Delete(srce);
       RunMain(dir);
@@ -63,7 +70,7 @@ namespace Project4Helpers
     }
 
     [Fact]
-    public void ReadFileEncodesTheFileOrGivesEmptyWhenItCannotOpen()
+    public void ReadFileEncodesTheFileOrGivesEmptyWhenItIsMissing()
     {
       string dir = NewFolder();
       string file = System.IO.Path.Combine(dir, "in.txt");
