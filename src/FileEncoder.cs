@@ -97,8 +97,7 @@ namespace Project4Helpers
 
       // Base64 turns every 3 bytes into 4 characters, so the 1000-character limit means files of
       // up to about 750 bytes are shown.
-      bool test = encodedFile.Length < 1000;
-      if(test)
+      if (encodedFile.Length < 1000)
         Console.Write(
           "\n  {0}\n\n  {1}\n\n", 
           "Encoded file contents:", encodedFile
