@@ -55,7 +55,7 @@ namespace Project4Helpers
       Assert.DoesNotContain("Encoded file contents:", output);
       Assert.Contains(new string('x', 750), output);
 
-      // srce.txt locked by a writer: the error is shown and dest.txt is kept as it was.
+      // srce.txt locked by a writer: the open fails and dest.txt is kept as it was.
       using (System.IO.File.Open(
         srce, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None
       ))
